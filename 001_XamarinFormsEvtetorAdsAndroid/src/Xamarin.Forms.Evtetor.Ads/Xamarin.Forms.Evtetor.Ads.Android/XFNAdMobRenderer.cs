@@ -9,6 +9,8 @@ using Android.Gms.Ads;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(XamarinFormsEvtetor.Ads.XFNAdMobView), typeof(XamarinFormsEvtetor.Ads.Android.XFNAdMobRenderer))]
+
 namespace XamarinFormsEvtetor.Ads.Android
 {
     public class XFNAdMobRenderer : ViewRenderer<XFNAdMobView, AdView>
