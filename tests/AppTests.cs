@@ -9,9 +9,9 @@ using Xunit;
 // The tests share Application.Current and the data folder: one at a time, each on an empty folder.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class AppTests
 {
-	public JobTests()
+	public AppTests()
 	{
 		Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateTempSubdirectory().FullName);
 		Phone.Start();
