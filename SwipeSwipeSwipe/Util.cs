@@ -15,9 +15,7 @@ namespace SwipeSwipeSwipe
 			Instance = new Util();
 		}
 
-#pragma warning disable CS0414
 		Util()
-#pragma warning restore CS0414
 		{
 		}
 
